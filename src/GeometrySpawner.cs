@@ -244,9 +244,8 @@ public class GeometrySpawner : MonoBehaviour
                 lastLeftTime = Time.time;
             }
 
-            // The left hand truncates where the right rounds, so the same height can give
-            // neighbouring notes.
-            int newNote = notes[Mathf.Min((int)Mathf.Lerp(0, notes.Length, Mathf.InverseLerp(minHeight, maxHeight, ViveInput.Left.Position.y)), notes.Length - 1)];
+            // Rounds to nearest like the right hand, so the same height gives the same note.
+            int newNote = notes[Mathf.Min(Mathf.RoundToInt(Mathf.Lerp(0, notes.Length, Mathf.InverseLerp(minHeight, maxHeight, ViveInput.Left.Position.y))), notes.Length - 1)];
 
             if (newNote != lastLeftNote || forceNoteLeft)
             {

@@ -111,10 +111,10 @@ public class ShaderModular : MonoBehaviour {
             float t = Time.time; 
             GeometrySnapshot s = Snapshots[i];
             float age = (t - s.time) / lifetime;
-            // After RemoveAt the next entry shifts into index i and is skipped until the next
-            // frame.
+            // After RemoveAt the next entry shifts into index i, so i is looked at again.
             if (age >= 1f) {
                 RemoveAt(i); // Remove from the lists
+                i--;
                 continue;
             }
 
@@ -177,7 +177,7 @@ public class ShaderModular : MonoBehaviour {
             rotationList[0] = Q2V(Quaternion.LookRotation(verticesList[1] - verticesList[0], upList[0]));
             colorsList[0] = new Color(colorsList[0].r,colorsList[0].g,colorsList[0].b, 0f);
             colorsList[colorsList.Count - 1] = new Color(colorsList[colorsList.Count-1].r, colorsList[colorsList.Count-1].g, colorsList[colorsList.Count-1].b, 0f);
-            for (int i = 1; i < Snapshots.Count - 2; i++) {
+            for (int i = 1; i < Snapshots.Count - 1; i++) {
                 Vector3 targetNormal = 0.5f * ((verticesList[i] - verticesList[i-1]) + (verticesList[i+1] - verticesList[i]));
                 Vector3 forward = targetNormal.normalized;
                 rotationList[i] = Q2V(Quaternion.LookRotation(forward, upList[i]));

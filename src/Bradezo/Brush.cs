@@ -142,6 +142,7 @@ namespace Bradezo
                 if (Time.time - Times[i] > OptionSnapshots[i].Brush.lifetime)
                 {
                     RemoveAt(i);
+                    i--;
                 }
             }
 

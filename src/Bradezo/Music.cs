@@ -187,17 +187,19 @@ namespace Bradezo
 
 
         /// <summary>
-        /// ResetLeft and ResetRight clear only the Y memory. The X pitch stays, so it sounds again
-        /// only after the hand moves to another step.
+        /// ResetLeft and ResetRight clear both the Y and the X memory, so the next stroke's first
+        /// notes sound.
         /// </summary>
         public void ResetLeft()
         {
             lastLeftPitchY = -1;
+            lastLeftPitchX = -1;
         }
 
         public void ResetRight()
         {
             lastRightPitchY = -1;
+            lastRightPitchX = -1;
         }
 
     }

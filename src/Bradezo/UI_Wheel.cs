@@ -70,11 +70,30 @@ namespace Bradezo
             gradients[5] = gradient5;
         }
 
+        void Update()
+        {
+            PutOnController();
+            ControllerState state = (Left) ? ViveInput.Left : ViveInput.Right;
+            ShowPosition(state);
+
+            // A touchpad press opens a hidden wheel and closes an open one.
+            if (state.Buttons.TouchpadButton.Equals(ButtonState.PressDown))
+            {
+                if (myPos.Equals(WheelPos.Hidden))
+                {
+                    ShowWheel();
+                }
+                else
+                {
+                    HideWheel();
+                }
+            }
+        }
 
 
         void PutOnController()
         {
-            transform.position = ((Left) ? ViveInput.Left.Rotation : ViveInput.Right.Rotation) * ((Left ? ViveInput.Left.Position : ViveInput.Right.Position) + ControllerOffset);
+            transform.position = (Left ? ViveInput.Left.Position : ViveInput.Right.Position) + ((Left) ? ViveInput.Left.Rotation : ViveInput.Right.Rotation) * ControllerOffset;
             transform.rotation = (Left) ? ViveInput.Left.Rotation : ViveInput.Right.Rotation;
         }
 
