@@ -32,13 +32,18 @@ namespace UnityEngine
         public void Play()
         {
             isPlaying = true;
-            Console.WriteLine("Sound on  " + name + ": " + clip.name + " from sample " + timeSamples + ", volume " + volume);
+            Print("Sound on  ");
         }
 
         public void Stop()
         {
             isPlaying = false;
-            Console.WriteLine("Sound off " + name + ": " + (clip == null ? "no clip" : clip.name));
+            Print("Sound off ");
+        }
+
+        void Print(string what)
+        {
+            Console.WriteLine(what + name + ": " + (clip == null ? "no clip" : clip.name) + " from sample " + timeSamples + ", volume " + volume);
         }
     }
 
