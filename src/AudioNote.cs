@@ -57,8 +57,9 @@ public class AudioNote : MonoBehaviour {
         // Progress i runs 0 to 1 over lifetime seconds whatever the frame rate; a zero lifetime
         // would divide by zero.
         for (float i = 0; i < 1; i += Time.deltaTime/lifetime) {          
-            // Priority falls from 255 to 0 as the note ages.
-            mySource.priority = (int)Mathf.Lerp(255, 0, i);
+            // Priority runs from 0, the most important, to 255 as the note ages, so the oldest
+            // notes are the first cut when voices run short.
+            mySource.priority = (int)Mathf.Lerp(0, 255, i);
 
             // Volume holds for the first 75% of the lifetime, then ramps to zero over the last
             // 25%, so at i = 0.875 it is half the start volume.

@@ -247,7 +247,8 @@ public class ShaderModular : MonoBehaviour {
             return;
         }
         // Once three earlier points exist, adds interpolations-1 spline points between the second
-        // and third stored points, then slides the four-point window on by one.
+        // and third stored points and then the third itself, so from the third on each point waits
+        // for the next; then slides the four-point window on by one.
         if (storedPoints.Count > 2) {
             for (int i = 1; i < interpolations; ++i) {
                 float t = (float)i / interpolations;
@@ -255,9 +256,10 @@ public class ShaderModular : MonoBehaviour {
                 Vector3 interpVelocity = CatmullRom(t, storedVelocities[0], storedVelocities[1], storedVelocities[2], velocity);
                 CreatePoint(interp, up, interpVelocity);
             }
+            CreatePoint(storedPoints[2], up, storedVelocities[2]);
             storedPoints.RemoveAt(0);
             storedVelocities.RemoveAt(0);
-        } else {
+        } else if (storedPoints.Count < 2) {
             CreatePoint(point, up, velocity);
         }
         storedPoints.Add(point);

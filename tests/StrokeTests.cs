@@ -39,6 +39,11 @@ public class StrokeTests : SceneTest
         Assert.Contains("Note_55: Piano", again);
         Assert.Contains("Note_65: Pad", again);
 
+        // A fresh note's priority (0 is the most important) is ahead of the notes fading out.
+        Run("frames 1");
+        AudioNote[] notes = Object.FindObjectsOfType<AudioNote>();
+        Assert.True(notes.Last().GetComponent<AudioSource>().priority < notes.First().GetComponent<AudioSource>().priority);
+
         // The notes fade over their 4 s and remove themselves.
         Run("right trigger none frames 400");
         Assert.Empty(Object.FindObjectsOfType<AudioNote>());
@@ -101,11 +106,14 @@ public class StrokeTests : SceneTest
         {
             music.PlayPitch(new Vector3(0, y, 0), true);
         }
+        music.PlayPitch(new Vector3(-2.2f, -0.15f, 0), true);
         Options.Music.instrument = Instrument.SynthB;
         music.PlayPitch(new Vector3(0, 1, 0), true);
         string played = Run("frames 0");
-        // Pentatonic steps 0, 1, 5 (the next octave) and 20 (one octave past the last); then SynthB's slot.
-        Assert.Equal(new[] { "Note_36: Piano", "Note_38: Piano", "Note_48: Piano", "Note_84: Piano", "Note_53: SynthB" },
+        // Pentatonic steps 0, 1, 5 (the next octave), 20 (one octave past the last) and -1 (the top of
+        // the octave below, on both axes); then SynthB's slot.
+        Assert.Equal(new[] { "Note_36: Piano", "Note_38: Piano", "Note_48: Piano", "Note_84: Piano", "Note_33: Piano", "Note_53: SynthB" },
                      played.Split('\n').Where(l => l.Contains("Sound on") && !l.Contains("Pad")).Select(l => l.Substring(10, l.IndexOf(" from") - 10)));
+        Assert.Contains("Note_33: Pad", played);
     }
 }

@@ -92,12 +92,14 @@ public class TrailTests : SceneTest
         {
             Run(Invariant($"right pos {0.1 * i} 1 0"));
         }
-        // Six points: the first three as they are, then two spline points for each later one, which
-        // on an even straight line split the segment from 0.1 to 0.2 in thirds.
+        // Six points: the first two as they are, then two spline points and the point itself for each
+        // later one but the newest, which on an even straight line go on in thirds of 0.1 m to 0.4.
         Vector3[] vertices = Graphics.Drawn.Single().vertices;
-        Assert.Equal(9, vertices.Length);
-        Assert.Equal(0.1f + 0.1f / 3, vertices[3].x, 2);
-        Assert.Equal(0.1f + 0.2f / 3, vertices[4].x, 2);
+        Assert.Equal(11, vertices.Length);
+        for (int i = 1; i < vertices.Length; i++)
+        {
+            Assert.Equal(0.1f + (i - 1) * 0.1f / 3, vertices[i].x, 3);
+        }
     }
 
     [Fact]

@@ -159,7 +159,7 @@ namespace Bradezo
                 Positions[i] += Velocities[i] * OptionSnapshots[i].Physics.inheritVelocity * Time.deltaTime;
                 Positions[i] += OptionSnapshots[i].Physics.gravity * Time.deltaTime;
 
-                Velocities[i] *= (1 - Options.Physics.dampening);
+                Velocities[i] *= (1 - OptionSnapshots[i].Physics.dampening);
 
                 Color newCol = GetColorByTime(OptionSnapshots[i].Brush.colorOverLifetime, OptionSnapshots[i].Brush.lifetime, Time.time - Times[i]);
                 float size = GetSizeByTime(OptionSnapshots[i].Brush.sizeOverLifetime, OptionSnapshots[i].Brush.lifetime, Time.time - Times[i]);

@@ -68,7 +68,7 @@ namespace Bradezo
             int minNote = Mathf.RoundToInt((Position.y - minY) / individualWidth);
 
             int index = Mathf.FloorToInt((float)minNote / scales[Options.Music.scale].Length);
-            int offset = minNote % scales[Options.Music.scale].Length;
+            int offset = minNote - index * scales[Options.Music.scale].Length;
             int pitch = 12 * index + scales[Options.Music.scale][offset];
             pitch = pitch + minPitch;
 
@@ -124,7 +124,7 @@ namespace Bradezo
             float individualWidth = (maxX - minX) / totalNotes;
             int minNote = Mathf.RoundToInt((Position.x - minX) / individualWidth);
             int index = Mathf.FloorToInt((float)minNote / scales[Options.Music.scale].Length);
-            int offset = minNote % scales[Options.Music.scale].Length;
+            int offset = minNote - index * scales[Options.Music.scale].Length;
 
             int pitch = 12 * index + scales[Options.Music.scale][offset];
             pitch = pitch + minPitch;
