@@ -65,11 +65,11 @@ namespace Bradezo
 
             float individualWidth = (maxY - minY) / totalNotes;
 
-            int minNote = Mathf.RoundToInt((Position.y - minY) / individualWidth);
+            int step = Mathf.RoundToInt((Position.y - minY) / individualWidth);
 
-            int index = Mathf.FloorToInt((float)minNote / scales[Options.Music.scale].Length);
-            int offset = minNote - index * scales[Options.Music.scale].Length;
-            int pitch = 12 * index + scales[Options.Music.scale][offset];
+            int octave = Mathf.FloorToInt((float)step / scales[Options.Music.scale].Length);
+            int offset = step - octave * scales[Options.Music.scale].Length;
+            int pitch = 12 * octave + scales[Options.Music.scale][offset];
             pitch = pitch + minPitch;
 
             // A note fires only when the hand crosses into a new step, so staying inside one step
@@ -122,11 +122,11 @@ namespace Bradezo
         {
             int totalNotes = scales[Options.Music.scale].Length * octaves;
             float individualWidth = (maxX - minX) / totalNotes;
-            int minNote = Mathf.RoundToInt((Position.x - minX) / individualWidth);
-            int index = Mathf.FloorToInt((float)minNote / scales[Options.Music.scale].Length);
-            int offset = minNote - index * scales[Options.Music.scale].Length;
+            int step = Mathf.RoundToInt((Position.x - minX) / individualWidth);
+            int octave = Mathf.FloorToInt((float)step / scales[Options.Music.scale].Length);
+            int offset = step - octave * scales[Options.Music.scale].Length;
 
-            int pitch = 12 * index + scales[Options.Music.scale][offset];
+            int pitch = 12 * octave + scales[Options.Music.scale][offset];
             pitch = pitch + minPitch;
 
             if (left && pitch != lastLeftPitchX)
