@@ -370,17 +370,17 @@ public class ShaderModular : MonoBehaviour {
     }
 
     Quaternion GetRot (Vector3 curForward, Vector3 curUp, Vector3 newForward) {
-        Vector3 curEuler = curUp;
-        Vector3 curForwardProj = curForward - curEuler * (Vector3.Dot(curForward, curEuler) / curEuler.sqrMagnitude);
-        Vector3 newForwardProj = newForward - curEuler * (Vector3.Dot(newForward, curEuler) / curEuler.sqrMagnitude);
-        float upToAngle = Mathf.Atan2 (Vector3.Dot(curForwardProj, newForwardProj), Vector3.Dot(curEuler, Vector3.Cross (curForwardProj, newForwardProj)));
+        Vector3 curAxis = curUp;
+        Vector3 curForwardProj = curForward - curAxis * (Vector3.Dot(curForward, curAxis) / curAxis.sqrMagnitude);
+        Vector3 newForwardProj = newForward - curAxis * (Vector3.Dot(newForward, curAxis) / curAxis.sqrMagnitude);
+        float upToAngle = Mathf.Atan2 (Vector3.Dot(curForwardProj, newForwardProj), Vector3.Dot(curAxis, Vector3.Cross (curForwardProj, newForwardProj)));
 
-        curEuler = Vector3.Cross (curForward.normalized, curUp.normalized).normalized;
-        curForwardProj = curForward - curEuler * (Vector3.Dot(curForward, curEuler) / curEuler.sqrMagnitude);
-        newForwardProj = newForward - curEuler * (Vector3.Dot(newForward, curEuler) / curEuler.sqrMagnitude);
-        float forwardToAngle = Mathf.Atan2 (Vector3.Dot(curForwardProj, newForwardProj), Vector3.Dot(curEuler, Vector3.Cross (curForwardProj, newForwardProj)));
+        curAxis = Vector3.Cross (curForward.normalized, curUp.normalized).normalized;
+        curForwardProj = curForward - curAxis * (Vector3.Dot(curForward, curAxis) / curAxis.sqrMagnitude);
+        newForwardProj = newForward - curAxis * (Vector3.Dot(newForward, curAxis) / curAxis.sqrMagnitude);
+        float forwardToAngle = Mathf.Atan2 (Vector3.Dot(curForwardProj, newForwardProj), Vector3.Dot(curAxis, Vector3.Cross (curForwardProj, newForwardProj)));
 
-        return Quaternion.AngleAxis (upToAngle * Mathf.Rad2Deg, curUp) * Quaternion.AngleAxis (forwardToAngle * Mathf.Rad2Deg, curEuler);
+        return Quaternion.AngleAxis (upToAngle * Mathf.Rad2Deg, curUp) * Quaternion.AngleAxis (forwardToAngle * Mathf.Rad2Deg, curAxis);
     }
 
     // Interpolation
